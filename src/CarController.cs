@@ -223,6 +223,9 @@ public class CarController : MonoBehaviour {
 
 
 
+		// distance that one rpm of a driven wheel covers in a second
+		rpmtodist = 2.0f * Mathf.PI * wheels[hasMotorBack ? 2 : 0].col.radius / 60.0f;
+
 		// alter centre of mass if required
 		rigidbody.centerOfMass += shiftCentre;
 		

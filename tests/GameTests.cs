@@ -188,6 +188,14 @@ public class GameTests {
 		Assert.Equal(18f, Car.CurrentSpeed, 3);
 	}
 
+	[Fact]
+	public void TotalDistanceIsTheDistanceDriven () {
+		Run("level scene1");
+		Run("rpm 60");
+		Run("frames 50");
+		Assert.Equal(2f * Mathf.PI * 0.25f, Car.TotalDistance, 3);
+	}
+
 	// Level finish and game over
 	[Theory]
 	[InlineData("scene1", "0 0.5 -400", "sahne2", 1, "levelMenu")]
