@@ -122,7 +122,7 @@ public class CarController : MonoBehaviour {
 	public float CurrentSpeed { get { return rigidbody.velocity.magnitude * 3.6f; }}
 	public int  CurrentGear { get {return currentGear;}}
 	public float MotorRPM { get { return motorRPM;}}
-	public bool MotorRunning { get { return audioSource.isPlaying;}}
+	public bool MotorRunning { get { return audioSource != null && audioSource.isPlaying;}}
 	
 	public float TotalDistance { get { return totaldist;}}
 
