@@ -410,8 +410,7 @@ public class CarController : MonoBehaviour {
 		if(audioSource != null) {
 			// Pitch is 1.0 at idleRPM and 3.5 at shiftUpRPM with default values. Requires
 			// shiftUpRPM > idleRPM.
-			float volume = Mathf.Clamp(1.0f+(motorRPM-idleRPM)/(shiftUpRPM-idleRPM) * 2.5f, 1.0f, 10.0f);
-			audioSource.pitch = volume;
+			audioSource.pitch = Mathf.Clamp(1.0f+(motorRPM-idleRPM)/(shiftUpRPM-idleRPM) * 2.5f, 1.0f, 10.0f);
 			
 			if(motorRPM > 100.0f) {
 				if(!audioSource.isPlaying)
