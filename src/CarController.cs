@@ -15,7 +15,7 @@ public class CarController : MonoBehaviour {
 	public float torque = 100.0f;
 	public float brakeTorque = 2000.0f;
 	public float wheelWeight = 3.0f;
-	public Vector3 shiftCentre = new Vector3(0.0f,0.0f,0.0f);
+	public Vector3 shiftCentre = Vector3.zero;
 	public float maxSteerAngle = 30.0f;
 	
 	// gears properties
